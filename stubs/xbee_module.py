@@ -68,7 +68,11 @@ class Module:
         return 2, b''
 
     def serve(self, data):
-        if data[0] == 0x08:                 # ローカルATコマンド → 0x88
+        if data[0] == 0x08 and data[2:4] == b'ND':     # ノード検索：リモートノードごとに 0x88
+            for i in range(1, len(self.regs)):
+                self.send(bytes([0x88, data[1]]) + b'ND\x00' + addr16(i) + addr64(i) + self.regs[i][b'NI']
+                          + bytes([0, 0xFF, 0xFE, 1 if i % 2 else 2, 0, 0xC1, 0x05, 0x10, 0x1E]))
+        elif data[0] == 0x08:               # ローカルATコマンド → 0x88
             cmd = data[2:4]
             st, val = self.at(0, cmd, data[4:])
             self.send(bytes([0x88, data[1]]) + cmd + bytes([st]) + val)

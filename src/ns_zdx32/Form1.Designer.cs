@@ -36,6 +36,8 @@ namespace ns_zdx32
             this.label2 = new System.Windows.Forms.Label();
             this.labelNI = new System.Windows.Forms.Label();
             this.labelStatus = new System.Windows.Forms.Label();
+            this.buttonND = new System.Windows.Forms.Button();
+            this.listBoxNode = new System.Windows.Forms.ListBox();
             this.SuspendLayout();
             // 
             // label1
@@ -91,11 +93,33 @@ namespace ns_zdx32
             this.labelStatus.Size = new System.Drawing.Size(0, 12);
             this.labelStatus.TabIndex = 5;
             // 
+            // buttonND
+            // 
+            this.buttonND.Location = new System.Drawing.Point(12, 68);
+            this.buttonND.Name = "buttonND";
+            this.buttonND.Size = new System.Drawing.Size(107, 23);
+            this.buttonND.TabIndex = 6;
+            this.buttonND.Text = "ノード検索(ND)";
+            this.buttonND.UseVisualStyleBackColor = true;
+            this.buttonND.Click += new System.EventHandler(this.buttonND_Click);
+            // 
+            // listBoxNode
+            // 
+            this.listBoxNode.Font = new System.Drawing.Font("ＭＳ ゴシック", 9F);
+            this.listBoxNode.FormattingEnabled = true;
+            this.listBoxNode.ItemHeight = 15;
+            this.listBoxNode.Location = new System.Drawing.Point(12, 97);
+            this.listBoxNode.Name = "listBoxNode";
+            this.listBoxNode.Size = new System.Drawing.Size(600, 88);
+            this.listBoxNode.TabIndex = 7;
+            // 
             // Form1
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(624, 441);
+            this.Controls.Add(this.listBoxNode);
+            this.Controls.Add(this.buttonND);
             this.Controls.Add(this.labelStatus);
             this.Controls.Add(this.labelNI);
             this.Controls.Add(this.label2);
@@ -119,5 +143,7 @@ namespace ns_zdx32
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.Label labelNI;
         private System.Windows.Forms.Label labelStatus;
+        private System.Windows.Forms.Button buttonND;
+        private System.Windows.Forms.ListBox listBoxNode;
     }
 }

@@ -12,6 +12,7 @@ namespace ns_zdx32
     public partial class Form1 : Form
     {
         private XBlib xb;                           //XBeeライブラリ（オープン中のポート）
+        private List<XBlib.NE> nodes = new List<XBlib.NE>();   //ND で見つかったノード（listBoxNode と同じ順）
 
         public Form1()
         {
@@ -98,8 +99,42 @@ namespace ns_zdx32
         private void closePort()
         {
             serialPort1.Close();
+            nodes.Clear();
+            listBoxNode.Items.Clear();
             labelNI.Text = "";
             buttonOpen.Text = "オープン";
+        }
+
+        /// <summary>
+        /// ノード検索：AT「ND」を送り、タイムアウトまで応答を集めてノード一覧にする
+        /// </summary>
+        private void buttonND_Click(object sender, EventArgs e)
+        {
+            if (!serialPort1.IsOpen)
+            {
+                showRC(XBlib.RC.InvalidPort);
+                return;
+            }
+            nodes.Clear();
+            listBoxNode.Items.Clear();
+            byte[] cmdBuf = { (byte)XBee.ftTxAt, (byte)0x01, (byte)'N', (byte)'D' };
+            XBlib.RC rc = xb.txApiFrame(cmdBuf, cmdBuf.Length);
+            while (rc == XBlib.RC.Success)
+            {
+                byte[] rxBuffer = new byte[64];
+                if ((rc = xb.rxApiFrame(ref rxBuffer)) < 0)
+                    break;
+                XBlib.NE ne = new XBlib.NE();
+                if (!xb.neFromNd(ref ne, rxBuffer))
+                    continue;
+                nodes.Add(ne);
+                listBoxNode.Items.Add(string.Format("{0,-20} {1:X8}{2:X8}  {3:X2}{4:X2}", ne.ni, ne.sh, ne.sl, ne.nah, ne.nal));
+            }
+            // 応答の終わりはタイムアウトで知る
+            if (rc == XBlib.RC.Timeout)
+                labelStatus.Text = nodes.Count + " ノードが応答しました";
+            else
+                showRC(rc);
         }
 
         /// <summary>

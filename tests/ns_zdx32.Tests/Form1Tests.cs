@@ -63,5 +63,21 @@ namespace ns_zdx32.Tests
                 Assert.Equal(XBlib.MsgStr(XBlib.RC.CantOpenPort), Status(form));
             }
         }
+
+        [Fact]
+        public void NodeDiscoverListsEveryRemoteNodeOnce()
+        {
+            // スタンドインのアドレス：64bit 0013A200 407E7D(10+i)、16bit 7D(10+i)
+            string[] expected = ModuleFixture.RemoteNI.Select((ni, i) => string.Format("{0,-20} 0013A200407E7D{1:X2}  7D{1:X2}", ni, 0x11 + i)).ToArray();
+            using (Form1 form = Open())
+            {
+                ListBox list = Find<ListBox>(form, "listBoxNode");
+                Click(form, "buttonND");
+                Assert.Equal(expected, list.Items.Cast<string>());
+                Click(form, "buttonND");
+                Assert.Equal(expected, list.Items.Cast<string>());
+                Assert.Equal("3 ノードが応答しました", Status(form));
+            }
+        }
     }
 }
