@@ -67,6 +67,10 @@ class Module:
             return 0, self.regs[node][cmd]
         return 2, b''
 
+    def node(self, a64):
+        """The remote node with this 64-bit address, or None."""
+        return next((i for i in range(1, len(self.regs)) if addr64(i) == a64), None)
+
     def serve(self, data):
         if data[0] == 0x08 and data[2:4] == b'ND':     # ノード検索：リモートノードごとに 0x88
             for i in range(1, len(self.regs)):
@@ -76,6 +80,11 @@ class Module:
             cmd = data[2:4]
             st, val = self.at(0, cmd, data[4:])
             self.send(bytes([0x88, data[1]]) + cmd + bytes([st]) + val)
+        elif data[0] == 0x17:               # リモートATコマンド → 0x97（知らないアドレスには TxFailure）
+            i, cmd = self.node(data[2:10]), data[13:15]
+            st, val = self.at(i, cmd, data[15:]) if i else (4, b'')
+            src = addr64(i) + addr16(i) if i else data[2:12]
+            self.send(bytes([0x97, data[1]]) + src + cmd + bytes([st]) + val)
 
 
 def main():

@@ -38,6 +38,13 @@ namespace ns_zdx32
             this.labelStatus = new System.Windows.Forms.Label();
             this.buttonND = new System.Windows.Forms.Button();
             this.listBoxNode = new System.Windows.Forms.ListBox();
+            this.label3 = new System.Windows.Forms.Label();
+            this.textBoxCmd = new System.Windows.Forms.TextBox();
+            this.label4 = new System.Windows.Forms.Label();
+            this.textBoxValue = new System.Windows.Forms.TextBox();
+            this.buttonAT = new System.Windows.Forms.Button();
+            this.listBoxLog = new System.Windows.Forms.ListBox();
+            this.timer1 = new System.Windows.Forms.Timer(this.components);
             this.SuspendLayout();
             // 
             // label1
@@ -113,11 +120,73 @@ namespace ns_zdx32
             this.listBoxNode.Size = new System.Drawing.Size(600, 88);
             this.listBoxNode.TabIndex = 7;
             // 
+            // label3
+            // 
+            this.label3.AutoSize = true;
+            this.label3.Location = new System.Drawing.Point(12, 196);
+            this.label3.Name = "label3";
+            this.label3.Size = new System.Drawing.Size(53, 12);
+            this.label3.TabIndex = 8;
+            this.label3.Text = "コマンド";
+            // 
+            // textBoxCmd
+            // 
+            this.textBoxCmd.Location = new System.Drawing.Point(71, 193);
+            this.textBoxCmd.MaxLength = 2;
+            this.textBoxCmd.Name = "textBoxCmd";
+            this.textBoxCmd.Size = new System.Drawing.Size(30, 19);
+            this.textBoxCmd.TabIndex = 9;
+            // 
+            // label4
+            // 
+            this.label4.AutoSize = true;
+            this.label4.Location = new System.Drawing.Point(112, 196);
+            this.label4.Name = "label4";
+            this.label4.Size = new System.Drawing.Size(57, 12);
+            this.label4.TabIndex = 10;
+            this.label4.Text = "値(16進)";
+            // 
+            // textBoxValue
+            // 
+            this.textBoxValue.Location = new System.Drawing.Point(175, 193);
+            this.textBoxValue.Name = "textBoxValue";
+            this.textBoxValue.Size = new System.Drawing.Size(60, 19);
+            this.textBoxValue.TabIndex = 11;
+            // 
+            // buttonAT
+            // 
+            this.buttonAT.Location = new System.Drawing.Point(245, 191);
+            this.buttonAT.Name = "buttonAT";
+            this.buttonAT.Size = new System.Drawing.Size(107, 23);
+            this.buttonAT.TabIndex = 12;
+            this.buttonAT.Text = "リモートAT送信";
+            this.buttonAT.UseVisualStyleBackColor = true;
+            this.buttonAT.Click += new System.EventHandler(this.buttonAT_Click);
+            // 
+            // listBoxLog
+            // 
+            this.listBoxLog.FormattingEnabled = true;
+            this.listBoxLog.ItemHeight = 15;
+            this.listBoxLog.Location = new System.Drawing.Point(12, 251);
+            this.listBoxLog.Name = "listBoxLog";
+            this.listBoxLog.Size = new System.Drawing.Size(600, 160);
+            this.listBoxLog.TabIndex = 13;
+            // 
+            // timer1
+            // 
+            this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
+            // 
             // Form1
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(624, 441);
+            this.Controls.Add(this.listBoxLog);
+            this.Controls.Add(this.buttonAT);
+            this.Controls.Add(this.textBoxValue);
+            this.Controls.Add(this.label4);
+            this.Controls.Add(this.textBoxCmd);
+            this.Controls.Add(this.label3);
             this.Controls.Add(this.listBoxNode);
             this.Controls.Add(this.buttonND);
             this.Controls.Add(this.labelStatus);
@@ -145,5 +214,12 @@ namespace ns_zdx32
         private System.Windows.Forms.Label labelStatus;
         private System.Windows.Forms.Button buttonND;
         private System.Windows.Forms.ListBox listBoxNode;
+        private System.Windows.Forms.Label label3;
+        private System.Windows.Forms.TextBox textBoxCmd;
+        private System.Windows.Forms.Label label4;
+        private System.Windows.Forms.TextBox textBoxValue;
+        private System.Windows.Forms.Button buttonAT;
+        private System.Windows.Forms.ListBox listBoxLog;
+        private System.Windows.Forms.Timer timer1;
     }
 }

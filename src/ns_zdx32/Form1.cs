@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Win32API;
@@ -91,6 +92,7 @@ namespace ns_zdx32
             labelNI.Text = ni;
             labelStatus.Text = "";
             buttonOpen.Text = "クローズ";
+            timer1.Enabled = true;                  //受信ログ開始
         }
 
         /// <summary>
@@ -98,6 +100,7 @@ namespace ns_zdx32
         /// </summary>
         private void closePort()
         {
+            timer1.Enabled = false;
             serialPort1.Close();
             nodes.Clear();
             listBoxNode.Items.Clear();
@@ -135,6 +138,87 @@ namespace ns_zdx32
                 labelStatus.Text = nodes.Count + " ノードが応答しました";
             else
                 showRC(rc);
+        }
+
+        /// <summary>
+        /// リモートATコマンド：選んだノードへ、値なし／１バイト／２バイトで送る
+        /// </summary>
+        private void buttonAT_Click(object sender, EventArgs e)
+        {
+            if (listBoxNode.SelectedIndex < 0)
+            {
+                showRC(XBlib.RC.NotSelected);
+                return;
+            }
+            string cmd = textBoxCmd.Text, prm = textBoxValue.Text;
+            UInt32 val = 0;
+            if (cmd.Length != 2 || (prm != "" && (!UInt32.TryParse(prm, NumberStyles.HexNumber, null, out val) || 0xFFFF < val)))
+            {
+                showRC(XBlib.RC.OutOfRange);
+                return;
+            }
+            XBlib.NE node = nodes[listBoxNode.SelectedIndex];
+            XBlib.RC rc;
+            if (prm == "")
+                rc = xb.sendRemoteAT(cmd, node);
+            else if (val <= 0xFF)
+                rc = xb.sendRemoteAT(cmd, node, (byte)val);
+            else
+                rc = xb.sendRemoteAT(cmd, node, (UInt16)val);
+            if (rc < 0)
+            {
+                showRC(rc);
+                return;
+            }
+            log(string.Format("FID={0:X2} 送信 リモートAT {1} {2} {3}", xb.fidCur(), node.ni, cmd, prm));
+        }
+
+        /// <summary>
+        /// 受信ログ：オープン中、届いているフレームを読んで１行ずつ表示
+        /// </summary>
+        private void timer1_Tick(object sender, EventArgs e)
+        {
+            while (xb.chkRxBuffer())
+            {
+                byte[] rxBuffer = new byte[64];
+                XBlib.RC rc = xb.rxApiFrame(ref rxBuffer);
+                if (rc < 0)
+                {
+                    showRC(rc);
+                    return;
+                }
+                log(frameText(rxBuffer));
+            }
+        }
+
+        /// <summary>
+        /// 受信フレームをフレーム種別ごとに表示用の文字列にする
+        /// </summary>
+        private static string frameText(byte[] f)
+        {
+            switch (f[0])
+            {
+                case XBee.ftRxAt:       // [1]FID [2..3]コマンド [4]ステイタス
+                    return string.Format("FID={0:X2} AT応答 {1}{2} {3}", f[1], (char)f[2], (char)f[3], (XBee.atst)f[4]);
+                case XBee.ftRxMst:      // [1]ステイタス
+                    return "モデムステイタス " + (XBee.mst)f[1];
+                case XBee.ftRxRat:      // [1]FID [2..9]64bitアドレス [10..11]16bitアドレス [12..13]コマンド [14]ステイタス [15..]値
+                    int end = f.Length;
+                    while (15 < end && f[end - 1] == 0)
+                        end--;          // フレーム長が分からないので、末尾の０は値に含めない
+                    return string.Format("FID={0:X2} リモートAT応答 {1} {2}{3} {4} {5}", f[1], BitConverter.ToString(f, 2, 8).Replace("-", ""),
+                                         (char)f[12], (char)f[13], (XBee.atst)f[14], BitConverter.ToString(f, 15, end - 15).Replace('-', ' ')).TrimEnd();
+                default:
+                    return string.Format("フレーム種別 {0:X2}", f[0]);
+            }
+        }
+
+        /// <summary>
+        /// ログに１行追加
+        /// </summary>
+        private void log(string s)
+        {
+            listBoxLog.TopIndex = listBoxLog.Items.Add(s);
         }
 
         /// <summary>

@@ -38,6 +38,38 @@ namespace ns_zdx32.Tests
             return form;
         }
 
+        /// <summary>オープンして ND し、最初のリモートノードを選んだ Form1</summary>
+        static Form1 OpenWithNode()
+        {
+            Form1 form = Open();
+            Click(form, "buttonND");
+            Find<ListBox>(form, "listBoxNode").SelectedIndex = 0;
+            return form;
+        }
+
+        static void RemoteAT(Form form, string cmd, string value)
+        {
+            Find<TextBox>(form, "textBoxCmd").Text = cmd;
+            Find<TextBox>(form, "textBoxValue").Text = value;
+            Click(form, "buttonAT");
+        }
+
+        static string[] Log(Form form)
+        {
+            return Find<ListBox>(form, "listBoxLog").Items.Cast<string>().ToArray();
+        }
+
+        /// <summary>受信ログ（timer1）を回し、end で終わる行を待つ</summary>
+        static void WaitLog(Form form, string end)
+        {
+            for (int i = 0; i < 100 && !Log(form).Any(s => s.EndsWith(end)); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            Assert.Contains(Log(form), s => s.EndsWith(end));
+        }
+
         [Fact]
         public void OpenShowsTheModulesNodeIdentifier()
         {
@@ -77,6 +109,44 @@ namespace ns_zdx32.Tests
                 Click(form, "buttonND");
                 Assert.Equal(expected, list.Items.Cast<string>());
                 Assert.Equal("3 ノードが応答しました", Status(form));
+            }
+        }
+    
+        [Fact]
+        public void RemoteATSetsAndReadsBackTheSelectedNodesRegister()
+        {
+            using (Form1 form = OpenWithNode())
+            {
+                RemoteAT(form, "D0", "5");
+                RemoteAT(form, "D0", "");
+                WaitLog(form, "リモートAT応答 0013A200407E7D11 D0 Ok 05");
+                RemoteAT(form, "IR", "1234");
+                RemoteAT(form, "IR", "");
+                WaitLog(form, "リモートAT応答 0013A200407E7D11 IR Ok 12 34");
+            }
+        }
+
+        [Fact]
+        public void RemoteATWithoutANodeOrWithABadCommandOrValueSendsNothing()
+        {
+            using (Form1 form = Open())
+            {
+                RemoteAT(form, "D0", "5");
+                Assert.Equal(XBlib.MsgStr(XBlib.RC.NotSelected), Status(form));
+            }
+            using (Form1 form = OpenWithNode())
+            {
+                RemoteAT(form, "D0", "10000");
+                Assert.Equal(XBlib.MsgStr(XBlib.RC.OutOfRange), Status(form));
+                Find<Label>(form, "labelStatus").Text = "";
+                RemoteAT(form, "D", "5");
+                Assert.Equal(XBlib.MsgStr(XBlib.RC.OutOfRange), Status(form));
+                for (int i = 0; i < 10; i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(50);
+                }
+                Assert.Empty(Log(form));
             }
         }
     }
