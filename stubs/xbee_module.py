@@ -46,7 +46,7 @@ class Module:
             try:
                 n = self.read() << 8 | self.read()
                 data = bytes(self.read() for _ in range(n))
-                if (sum(data) + self.read()) & 0xFF == 0xFF:
+                if (sum(data) + self.read()) % 256 == 0xFF:
                     yield data
             except TypeError:       # a delimiter inside the frame starts a new one
                 synced = True
@@ -85,6 +85,11 @@ class Module:
             st, val = self.at(i, cmd, data[15:]) if i else (4, b'')
             src = addr64(i) + addr16(i) if i else data[2:12]
             self.send(bytes([0x97, data[1]]) + src + cmd + bytes([st]) + val)
+        elif data[0] == 0x10:               # 送信要求 → 0x8B、相手ノードは同じデータを 0x90 で返す
+            i = self.node(data[2:10])
+            self.send(bytes([0x8B, data[1]]) + (addr16(i) if i else b'\xFF\xFE') + bytes([0, 0 if i else 0x21, 0]))
+            if i:
+                self.send(b'\x90' + addr64(i) + addr16(i) + b'\x01' + data[14:])
 
 
 def main():

@@ -45,6 +45,9 @@ namespace ns_zdx32
             this.buttonAT = new System.Windows.Forms.Button();
             this.listBoxLog = new System.Windows.Forms.ListBox();
             this.timer1 = new System.Windows.Forms.Timer(this.components);
+            this.label5 = new System.Windows.Forms.Label();
+            this.textBoxData = new System.Windows.Forms.TextBox();
+            this.buttonSend = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
             // label1
@@ -176,11 +179,41 @@ namespace ns_zdx32
             // 
             this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
             // 
+            // label5
+            // 
+            this.label5.AutoSize = true;
+            this.label5.Location = new System.Drawing.Point(12, 225);
+            this.label5.Name = "label5";
+            this.label5.Size = new System.Drawing.Size(65, 12);
+            this.label5.TabIndex = 14;
+            this.label5.Text = "送信文字列";
+            // 
+            // textBoxData
+            // 
+            this.textBoxData.Location = new System.Drawing.Point(83, 222);
+            this.textBoxData.MaxLength = 18;
+            this.textBoxData.Name = "textBoxData";
+            this.textBoxData.Size = new System.Drawing.Size(152, 19);
+            this.textBoxData.TabIndex = 15;
+            // 
+            // buttonSend
+            // 
+            this.buttonSend.Location = new System.Drawing.Point(245, 220);
+            this.buttonSend.Name = "buttonSend";
+            this.buttonSend.Size = new System.Drawing.Size(107, 23);
+            this.buttonSend.TabIndex = 16;
+            this.buttonSend.Text = "送信";
+            this.buttonSend.UseVisualStyleBackColor = true;
+            this.buttonSend.Click += new System.EventHandler(this.buttonSend_Click);
+            // 
             // Form1
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(624, 441);
+            this.Controls.Add(this.buttonSend);
+            this.Controls.Add(this.textBoxData);
+            this.Controls.Add(this.label5);
             this.Controls.Add(this.listBoxLog);
             this.Controls.Add(this.buttonAT);
             this.Controls.Add(this.textBoxValue);
@@ -221,5 +254,8 @@ namespace ns_zdx32
         private System.Windows.Forms.Button buttonAT;
         private System.Windows.Forms.ListBox listBoxLog;
         private System.Windows.Forms.Timer timer1;
+        private System.Windows.Forms.Label label5;
+        private System.Windows.Forms.TextBox textBoxData;
+        private System.Windows.Forms.Button buttonSend;
     }
 }

@@ -2,13 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Runtime.InteropServices;
+using System.Text;
 using System.Windows.Forms;
 using Win32API;
 
 namespace ns_zdx32
 {
     /// <summary>
-    /// メイン画面：シリアルポートを選んで XBee モジュールを開く
+    /// メイン画面：XBee モジュールのポートを開き、ノード検索、リモートAT、文字列の送信と受信ログ
     /// </summary>
     public partial class Form1 : Form
     {
@@ -174,6 +175,26 @@ namespace ns_zdx32
         }
 
         /// <summary>
+        /// 文字列を選んだノードへ送信（ZigBee送信要求）
+        /// </summary>
+        private void buttonSend_Click(object sender, EventArgs e)
+        {
+            if (listBoxNode.SelectedIndex < 0)
+            {
+                showRC(XBlib.RC.NotSelected);
+                return;
+            }
+            XBlib.NE node = nodes[listBoxNode.SelectedIndex];
+            XBlib.RC rc = xb.sendRequest(node, textBoxData.Text);
+            if (rc < 0)
+            {
+                showRC(rc);
+                return;
+            }
+            log(string.Format("FID={0:X2} 送信 {1} {2}", xb.fidCur(), node.ni, textBoxData.Text));
+        }
+
+        /// <summary>
         /// 受信ログ：オープン中、届いているフレームを読んで１行ずつ表示
         /// </summary>
         private void timer1_Tick(object sender, EventArgs e)
@@ -208,6 +229,10 @@ namespace ns_zdx32
                         end--;          // フレーム長が分からないので、末尾の０は値に含めない
                     return string.Format("FID={0:X2} リモートAT応答 {1} {2}{3} {4} {5}", f[1], BitConverter.ToString(f, 2, 8).Replace("-", ""),
                                          (char)f[12], (char)f[13], (XBee.atst)f[14], BitConverter.ToString(f, 15, end - 15).Replace('-', ' ')).TrimEnd();
+                case XBee.ftRxZbSt:     // [1]FID [2..3]16bitアドレス [4]再送回数 [5]配送ステイタス [6]探索ステイタス
+                    return string.Format("FID={0:X2} 送信ステイタス {1} {2}", f[1], (XBee.zbdv)f[5], (XBee.zbdc)f[6]);
+                case XBee.ftRxZb:       // [1..8]送信元64bitアドレス [9..10]16bitアドレス [11]オプション [12..]データ
+                    return string.Format("受信 {0} {1}", BitConverter.ToString(f, 1, 8).Replace("-", ""), Encoding.ASCII.GetString(f, 12, f.Length - 12).TrimEnd('\0'));
                 default:
                     return string.Format("フレーム種別 {0:X2}", f[0]);
             }

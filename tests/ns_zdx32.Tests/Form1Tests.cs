@@ -149,5 +149,21 @@ namespace ns_zdx32.Tests
                 Assert.Empty(Log(form));
             }
         }
+    
+        [Fact]
+        public void SendTextReachesTheSelectedNodeAndItsAnswerIsLogged()
+        {
+            using (Form1 form = Open())
+            {
+                Find<TextBox>(form, "textBoxData").Text = "FORWARD";
+                Click(form, "buttonSend");
+                Assert.Equal(XBlib.MsgStr(XBlib.RC.NotSelected), Status(form));
+                Click(form, "buttonND");
+                Find<ListBox>(form, "listBoxNode").SelectedIndex = 1;
+                Click(form, "buttonSend");
+                WaitLog(form, "送信ステイタス Success NoOverhead");
+                WaitLog(form, "受信 0013A200407E7D12 FORWARD");
+            }
+        }
     }
 }
