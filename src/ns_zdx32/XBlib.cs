@@ -545,6 +545,8 @@ namespace ns_zdx32
         {
             // The 32-byte buffer with a 14-byte header leaves room for at most 18 payload bytes.
             byte[] txBuf = new byte[32];
+            if (txBuf.Length - 14 < len)
+                return RC.Toolong;  //送信がバッファサイズを超える
 
             txBuf[0] = (byte)XBee.ft.TxZb;  // frm type
             txBuf[1] = 0;           // frm ID
@@ -579,6 +581,8 @@ namespace ns_zdx32
         public RC sendRequest(NE node, string cmnd)
         {
             byte[] txBuf = new byte[32];
+            if (txBuf.Length - 14 < cmnd.Length)
+                return RC.Toolong;  //送信がバッファサイズを超える
 
             txBuf[0] = (byte)XBee.ft.TxZb;  // frm type
             txBuf[1] = 0;           // frm ID

@@ -74,6 +74,15 @@ namespace ns_zdx32.Tests
             Assert.Equal(XBlib.RC.Toolong, xb.rxApiFrame(ref buffer));
         }
 
+        [Fact]
+        public void SendRequestLongerThanTheBufferReturnsTooLongAndSendsNothing()
+        {
+            XBlib.NE node = new XBlib.NE();
+            Assert.Equal(XBlib.RC.Toolong, xb.sendRequest(node, new string('A', 19)));
+            Assert.Equal(XBlib.RC.Toolong, xb.sendRequest(node, new byte[19], 19));
+            Assert.Equal(0, portB.BytesToRead);
+        }
+
         void Send(params byte[] bytes)
         {
             portB.Write(bytes, 0, bytes.Length);
