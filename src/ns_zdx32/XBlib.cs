@@ -351,11 +351,11 @@ namespace ns_zdx32
             }
             catch (TimeoutException)
             {
-                ch = -999;
+                ch = (int)RC.Timeout;
             }
             catch (System.InvalidOperationException)
             {
-                ch = -996;
+                ch = (int)RC.InvalidPort;
             }
             // An escape byte is replaced by the next byte XOR 0x20, so the caller never sees 0x7D.
             if (ch == (byte)XBee.chEscape)
@@ -367,7 +367,7 @@ namespace ns_zdx32
                 }
                 catch (TimeoutException)
                 {
-                    ch = -999;
+                    ch = (int)RC.Timeout;
                 }
             }
             return ch;
