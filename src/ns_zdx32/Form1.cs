@@ -121,7 +121,7 @@ namespace ns_zdx32
             }
             nodes.Clear();
             listBoxNode.Items.Clear();
-            byte[] cmdBuf = { (byte)XBee.ftTxAt, (byte)0x01, (byte)'N', (byte)'D' };
+            byte[] cmdBuf = { XBee.ftTxAt, 0x01, (byte)'N', (byte)'D' };
             XBlib.RC rc = xb.txApiFrame(cmdBuf, cmdBuf.Length);
             while (rc == XBlib.RC.Success)
             {

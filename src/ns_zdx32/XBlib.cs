@@ -182,17 +182,17 @@ namespace ns_zdx32
             data[1] = fidInc();  //フレームIDをインクリメントして、データをセット
 
             //デリミタをセット
-            txBuf[0] = (byte)XBee.chDelim;
+            txBuf[0] = XBee.chDelim;
 
             // フレーム長の上位部分をコピー、処理
-            tmp = (byte)((len >> 8) & (byte)(0xFF));
+            tmp = (byte)((len >> 8) & 0xFF);
             switch (tmp)
             {
                 case XBee.chDelim:
                 case XBee.chEscape:
                 case XBee.chXon:
                 case XBee.chXoff:
-                    txBuf[1] = (byte)XBee.chEscape;
+                    txBuf[1] = XBee.chEscape;
                     escOfs = 1;
                     tmp = (byte)(tmp ^ XBee.xorEscape);
                     break;
@@ -202,14 +202,14 @@ namespace ns_zdx32
             txBuf[1 + escOfs] = tmp;
 
             // フレーム長の下位部分をコピー、処理
-            tmp = (byte)(len & (byte)0xFF);
+            tmp = (byte)(len & 0xFF);
             switch (tmp)
             {
                 case XBee.chDelim:
                 case XBee.chEscape:
                 case XBee.chXon:
                 case XBee.chXoff:
-                    txBuf[2 + escOfs] = (byte)XBee.chEscape;
+                    txBuf[2 + escOfs] = XBee.chEscape;
                     escOfs++;
                     tmp = (byte)(tmp ^ XBee.xorEscape);
                     break;
@@ -231,7 +231,7 @@ namespace ns_zdx32
                     case XBee.chEscape:
                     case XBee.chXon:
                     case XBee.chXoff:
-                        txBuf[i + escOfs] = (byte)XBee.chEscape;
+                        txBuf[i + escOfs] = XBee.chEscape;
                         escOfs++;
                         tmp = (byte)(tmp ^ XBee.xorEscape);
                         break;
@@ -253,7 +253,7 @@ namespace ns_zdx32
                 case XBee.chEscape:
                 case XBee.chXon:
                 case XBee.chXoff:
-                    txBuf[len + escOfs] = (byte)XBee.chEscape;
+                    txBuf[len + escOfs] = XBee.chEscape;
                     escOfs++;
                     tmp = (byte)(tmp ^ XBee.xorEscape);
                     break;
@@ -313,7 +313,7 @@ namespace ns_zdx32
                 while (len < dataLen)                //受信した分を取り出し、バッファに格納
                 {
                     ch = readByte();
-                    if (ch < (int)0) return ((RC)ch);
+                    if (ch < 0) return ((RC)ch);
                     // Writing past the end of buffer throws, and the catch below turns that into
                     // RC.Toolong.
                     buffer[len] = (byte)ch;
@@ -326,11 +326,11 @@ namespace ns_zdx32
                 return RC.Toolong;
             }
             ch = readByte();                        //チェックサム部分
-            if (ch < (int)0) return ((RC)ch);
+            if (ch < 0) return ((RC)ch);
 
             // A frame is valid when the low byte of the data sum plus the checksum is 0xFF.
             // Example: 0x9C + 0x63 = 0xFF.
-            if ((byte)(sumLen + ch) != (byte)0xff)
+            if ((byte)(sumLen + ch) != 0xff)
                 return RC.InvalidSum;
             //エスケープ分は計算に入れない。
             return RC.Success;
@@ -358,12 +358,12 @@ namespace ns_zdx32
                 ch = (int)RC.InvalidPort;
             }
             // An escape byte is replaced by the next byte XOR 0x20, so the caller never sees 0x7D.
-            if (ch == (byte)XBee.chEscape)
+            if (ch == XBee.chEscape)
             {
                 try
                 {
                     ch = serialPort1.ReadByte();
-                    ch ^= (int)XBee.xorEscape;
+                    ch ^= XBee.xorEscape;
                 }
                 catch (TimeoutException)
                 {
@@ -389,19 +389,19 @@ namespace ns_zdx32
 
             //APIモードにする
             byte[] cmoBuf ={
-                              (byte)XBee.ftTxAt,	// frameType
-                              (byte)0x01, 		// frameId
+                              XBee.ftTxAt,	// frameType
+                              0x01, 		// frameId
                               (byte)'A',
                               (byte)'P',        // AP
-                              (byte)0x02        // modeNo
+                              0x02        // modeNo
                           };
             // Switches the module to API mode 2 (escaped) first. The reply is read only to take it
             // off the line; its contents are not checked.
             if ((rc = txApiFrame(cmoBuf, cmoBuf.Length)) < 0) return rc;
             if ((rc = rxApiFrame(ref rxBuffer)) < 0) return rc;
 
-            byte[] cmdBuf ={(byte)XBee.ftTxAt,	// frameType
-                              (byte)0x01, 		// frameId
+            byte[] cmdBuf ={XBee.ftTxAt,	// frameType
+                              0x01, 		// frameId
                               (byte)'N',                // at cmd'NI'
                               (byte)'I' };
             
@@ -410,7 +410,7 @@ namespace ns_zdx32
             // AT response layout: [0]=0x88, [1]=frame ID, [2..3]=command, [4]=status, [5..]=value.
             if ((rc = rxApiFrame(ref rxBuffer)) < 0) return rc;
             //応答APIフレームの検査
-            if (rxBuffer[0] != (byte)XBee.ftRxAt)
+            if (rxBuffer[0] != XBee.ftRxAt)
                 return RC.DiffApiId;
 
             //AT応答コマンド確認
@@ -493,7 +493,7 @@ namespace ns_zdx32
             data[12] = 2;           // Apply changes on remote
             data[13] = (byte)cmd[0];
             data[14] = (byte)cmd[1];
-            data[15] = (byte)prm;
+            data[15] = prm;
             
             return txApiFrame(data, 16);
         }
@@ -618,7 +618,7 @@ namespace ns_zdx32
         public bool neFromNd(ref NE ne, byte[] nd)
         {
             //ND のAT応答以外は対象外
-            if (XBee.ft.RxAt != (XBee.ft)nd[0] || (byte)'N' != nd[2] || 'D' != nd[3] || 0 != nd[4])
+            if (XBee.ft.RxAt != (XBee.ft)nd[0] || 'N' != nd[2] || 'D' != nd[3] || 0 != nd[4])
             {
                 // On false, ne is left untouched.
                 return false;
