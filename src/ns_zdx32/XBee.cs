@@ -39,24 +39,24 @@ namespace ns_zdx32
         /// DELIMITER データブロック開始 value=0x7e
         /// ESCAPE   エスケープ制御   value=0x7d
         /// </summary>
-        public const byte chDelim = (byte)126;
+        public const byte chDelim = 0x7E;
         /// <summary>
         /// XON        value=0x11
         /// XOFF       value=0x13
         /// ESCOFFSET  エスケープ制御の変換で、他に混ざるため。
         /// </summary>
-        public const byte chEscape = (byte)125;
+        public const byte chEscape = 0x7D;
         /// <summary>
         /// XON and XOFF are escaped along with the delimiter and escape bytes, so flow control
         /// bytes never appear raw inside a frame.
         /// </summary>
-        public const byte chXon = (byte)0x11;
-        public const byte chXoff = (byte)0x13;
+        public const byte chXon = 0x11;
+        public const byte chXoff = 0x13;
         /// <summary>
         /// An escaped byte is sent as chEscape followed by the byte XOR 0x20; for example 0x7E is
         /// sent as 0x7D 0x5E.
         /// </summary>
-        public const byte xorEscape = (byte)0x20;
+        public const byte xorEscape = 0x20;
         /// <summary>
         /// フレームタイプ
         ///   0x17 送信 ZigBee リモート AT コマンド要求
