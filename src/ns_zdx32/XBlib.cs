@@ -290,7 +290,7 @@ namespace ns_zdx32
         public RC rxApiFrame(ref byte[] buffer)
         {
             int len, dataLen, ch;
-            int sumLen = 0;
+            int sum = 0;
 
             // readByte has already removed escaping, so every value below is a plain frame byte.
             ch = readByte();
@@ -317,7 +317,7 @@ namespace ns_zdx32
                     // Writing past the end of buffer throws, and the catch below turns that into
                     // RC.Toolong.
                     buffer[len] = (byte)ch;
-                    sumLen += ch;		//データ部分のみを対象にしたSUM値
+                    sum += ch;		//データ部分のみを対象にしたSUM値
                     len++;
                 }
             }
@@ -330,7 +330,7 @@ namespace ns_zdx32
 
             // A frame is valid when the low byte of the data sum plus the checksum is 0xFF.
             // Example: 0x9C + 0x63 = 0xFF.
-            if ((byte)(sumLen + ch) != 0xff)
+            if ((byte)(sum + ch) != 0xff)
                 return RC.InvalidSum;
             //エスケープ分は計算に入れない。
             return RC.Success;
@@ -388,7 +388,7 @@ namespace ns_zdx32
             serialPort1.DiscardInBuffer();
 
             //APIモードにする
-            byte[] cmoBuf ={
+            byte[] apBuf ={
                               XBee.ftTxAt,	// frameType
                               0x01, 		// frameId
                               (byte)'A',
@@ -397,7 +397,7 @@ namespace ns_zdx32
                           };
             // Switches the module to API mode 2 (escaped) first. The reply is read only to take it
             // off the line; its contents are not checked.
-            if ((rc = txApiFrame(cmoBuf, cmoBuf.Length)) < 0) return rc;
+            if ((rc = txApiFrame(apBuf, apBuf.Length)) < 0) return rc;
             if ((rc = rxApiFrame(ref rxBuffer)) < 0) return rc;
 
             byte[] cmdBuf ={XBee.ftTxAt,	// frameType
